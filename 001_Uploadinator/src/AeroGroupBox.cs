@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
-namespace Uploadinator
+namespace Uploadinator.Controls
 {
   /// <summary>
   /// Implements shared class AeroGroupBox.
@@ -45,7 +45,7 @@ namespace Uploadinator
       if (DialogHelper.IsTaskDialogThemeSupported)
       {
         // Instantiate the Windows Vista VisualStyle object for UXTheme rendering.
-        st = new VisualStyleRenderer(AdditionalVisualStyleElements.TaskDialog.SecondaryPanel);
+        st = new VisualStyleRenderer(AeroCommon.TaskDialog.SecondaryPanel);
 
         // Render the UXTheme box object using the graphics object managed by the PaintEventArgs event object
         // (e), using the parameters contained within the Rectangle object (rectBorder).

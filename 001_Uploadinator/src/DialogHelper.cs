@@ -13,12 +13,12 @@ namespace Uploadinator
         /// </summary>
         public static void ControlPaintPrimary(object sender, PaintEventArgs e)
         {
-            DrawThemeBackground(e.Graphics, AdditionalVisualStyleElements.TaskDialog.PrimaryPanel, ((Control)sender).ClientRectangle, e.ClipRectangle);
+            DrawThemeBackground(e.Graphics, Controls.AeroCommon.TaskDialog.PrimaryPanel, ((Control)sender).ClientRectangle, e.ClipRectangle);
         }
 
         public static void ControlPaintSecondary(object sender, PaintEventArgs e)
         {
-            DrawThemeBackground(e.Graphics, AdditionalVisualStyleElements.TaskDialog.SecondaryPanel, ((Control)sender).ClientRectangle, e.ClipRectangle);
+            DrawThemeBackground(e.Graphics, Controls.AeroCommon.TaskDialog.SecondaryPanel, ((Control)sender).ClientRectangle, e.ClipRectangle);
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace Uploadinator
             linkLabelCopyright.Text = linkLabelCopyright.Text.Replace("{FullName}", Program.FullName);
             // Only the first occurrence of the word is linked. The finished text must contain it,
             // since a missing word gives a start of -1.
-            linkLabelCopyright.LinkArea = new System.Windows.Forms.LinkArea(linkLabelCopyright.Text.IndexOf("MelmeVio"), "MelmeVio".Length);
+            linkLabelCopyright.LinkArea = new System.Windows.Forms.LinkArea(linkLabelCopyright.Text.IndexOf("Richard Wang"), "Richard Wang".Length);
 
             // Keeps the designer's font family but sets the size to 12 points.
             linkLabelDonate.Font = new System.Drawing.Font(linkLabelDonate.Font.FontFamily, 12);

@@ -48,7 +48,7 @@ namespace Uploadinator
             {
                 e.Effect = DragDropEffects.Copy;
 
-                if (Helpers.IsWindowsVistaOrLater)
+                if (DialogHelper.IsWindowsVistaOrLater)
                 {
                     DropTargetHelper.DragEnter(_dragDummy, e.Data, new Point(e.X, e.Y), e.Effect, "Upload with %1", "CloudApp");
                 }
@@ -84,7 +84,7 @@ namespace Uploadinator
         {
             // The shell drag image is only shown for file drops on Vista or later, so updates
             // follow the same condition as DragEnter.
-            if (Helpers.IsWindowsVistaOrLater && _dropping == DropType.Files)
+            if (DialogHelper.IsWindowsVistaOrLater && _dropping == DropType.Files)
             {
                 e.Effect = DragDropEffects.Copy;
 
@@ -94,7 +94,7 @@ namespace Uploadinator
 
         private void SuperNotifyIcon_DragLeave(object sender, EventArgs e)
         {
-            if (Helpers.IsWindowsVistaOrLater && _dropping == DropType.Files)
+            if (DialogHelper.IsWindowsVistaOrLater && _dropping == DropType.Files)
             {
                 DropTargetHelper.DragLeave(new Control());
             }

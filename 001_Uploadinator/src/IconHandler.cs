@@ -67,7 +67,7 @@ namespace Uploadinator
             menuItemAddText.Click += (s, e) => { new FormText(_itemAdder).ShowDialog(); };
 
             // Menu
-            menuItemAbout.Click += (s, e) => { new FormAbout().ShowDialog(); };
+            menuItemAbout.Click += (s, e) => { new FormOptionsAbout().ShowDialog(); };
             menuItemPlugins.Click += (s, e) => { new FormPlugins().ShowDialog(); };
             menuItemOptions.Click += (sender, e) =>
             {

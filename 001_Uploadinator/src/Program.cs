@@ -1,4 +1,6 @@
 using CloudAppSharp;
+using Installinator;
+using ReactiveUI;
 using Splat;
 using System;
 using System.Diagnostics;
@@ -36,6 +38,10 @@ namespace Uploadinator
     {
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
+      // Command handlers open dialogs and socket events change bound lists, so Rx's main thread is
+      // this, the UI thread.
+      SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+      RxApp.MainThreadScheduler = new System.Reactive.Concurrency.SynchronizationContextScheduler(SynchronizationContext.Current);
 
       Application.ThreadException += ErrorHandling.Application_ThreadException;
       Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
@@ -92,6 +98,7 @@ namespace Uploadinator
       new BroadcastReceiver().Show();
       _itemAdder = new DropAdder(_cloudApp);
       _iconHandler = new IconHandler(_cloudApp, _itemAdder);
+      _itemAdder.ItemAdded.Subscribe(ItemAdded);
       Application.ApplicationExit += (s, e) =>
       {
         try
@@ -144,6 +151,27 @@ namespace Uploadinator
       if (form is FormMain)
         ((FormMain)form).ViewModel = new ViewModels.MainViewModel(_cloudApp, _itemAdder);
       _formWindow.SetContent(form);
+    }
+
+    /// <summary>
+    /// A new drop is announced when Notifications is on, and its link copied when AutoClipboard
+    /// is on: the direct link for files with AutoClipboardEmbed, else the share link.
+    /// </summary>
+    private static void ItemAdded(CloudAppItem item)
+    {
+      var isBookmark = item.ItemType == CloudAppItemType.Bookmark;
+      if (Settings.Default.Notifications)
+        _iconHandler.ShowBalloon(Strings.NotificationTitleDropAdded, string.Format(isBookmark ? Strings.NotificationItemBookmarked : Strings.NotificationItemUploaded, item.Name), ToolTipIcon.Info);
+      if (Settings.Default.AutoClipboard)
+        Helpers.SetClipboard(Settings.Default.AutoClipboardEmbed && !isBookmark ? item.ContentUrl : item.Url, true);
+    }
+
+    /// <summary>
+    /// Ends the program as the tray menu's Exit item does.
+    /// </summary>
+    public static void Exit()
+    {
+      Application.Exit();
     }
 
     /// <summary>

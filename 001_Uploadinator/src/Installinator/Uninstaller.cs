@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 
 namespace Installinator
 {
@@ -10,6 +14,36 @@ namespace Installinator
 	/// </summary>
 	class Uninstaller
 	{
+		/// <summary>
+		/// FluffyApp's /uninstall: once confirmed, a running copy is closed and the script that
+		/// removes what this install's touninstall list names and its Add/Remove Programs entry is
+		/// written and started with the Windows Script Host.
+		/// </summary>
+		public static void Run(bool otherInstanceRunning)
+		{
+			if (MessageBox.Show("Are you sure you want to uninstall FluffyApp?", "FluffyApp", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				return;
+
+			if (otherInstanceRunning)
+				Uploadinator.Helpers.CloseOtherInstances();
+
+			// The list holds files first, then folders deepest first, as the installer wrote it.
+			var listPath = Path.Combine(Path.GetDirectoryName(typeof(Uninstaller).Assembly.Location), "touninstall");
+			var entries = File.Exists(listPath) ? File.ReadAllLines(listPath).Where(x => x.Trim() != "").ToList() : new List<string>();
+			var scriptPath = Path.Combine(Path.GetTempPath(), "FluffyAppUninstall.vbs");
+			Build(scriptPath, "FluffyApp.exe", entries.Where(x => !Directory.Exists(x)).ToList(), entries.Where(Directory.Exists).ToList(),
+				"HKEY_CURRENT_USER", @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\Uploadinator");
+
+			try
+			{
+				Process.Start("wscript.exe", "\"" + scriptPath + "\"");
+			}
+			catch (Win32Exception ex)
+			{
+				MessageBox.Show("The uninstall script was written to " + scriptPath + " but couldn't be started: " + ex.Message, "FluffyApp", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
 		public static void Build(string destinationFile, string processToEnd, List<string> filesToRemove, List<string> directoriesToRemove, string registryHKEY, string registryKey)
 		{
 			Build(destinationFile, new List<string> { processToEnd }, filesToRemove, directoriesToRemove, registryHKEY, registryKey);

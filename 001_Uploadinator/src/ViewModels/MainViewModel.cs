@@ -35,15 +35,15 @@ namespace Uploadinator.ViewModels
             _IsUploading = this.WhenAnyValue(x => x._itemAdder.IsUploading)
                 .ToProperty(this, x => x.IsUploading);
 
-            OpenMyCloudAppCommand = new ReactiveCommand();
+            OpenMyCloudAppCommand = ReactiveCommand.Create<object, object>(p => p);
             OpenMyCloudAppCommand.Subscribe(_ => OpenWebsite.MyCloudApp());
 
             var refreshItemsCommandCanExecute = this.WhenAny(x => x.IsRefreshing, x => !x.Value);
-            RefreshItemsCommand = new ReactiveCommand(refreshItemsCommandCanExecute);
+            RefreshItemsCommand = ReactiveCommand.Create<object, object>(p => p, refreshItemsCommandCanExecute);
             RefreshItemsCommand.Subscribe(_ => RefreshItems());
 
             var uploadCommandCanExecute = this.WhenAny(x => x._itemAdder.IsUploading, x => !x.Value);
-            UploadFileCommand = new ReactiveCommand(uploadCommandCanExecute);
+            UploadFileCommand = ReactiveCommand.Create<object, object>(p => p, uploadCommandCanExecute);
             UploadFileCommand.Subscribe(_ => _itemAdder.UploadDialog());
 
             var itemActionsCanExecute = this.WhenAny(x => x.SelectedItem, x => x.Value != null);
@@ -51,32 +51,32 @@ namespace Uploadinator.ViewModels
             // non-bookmark selection.
             var nonComplexItemActionsCanExecute = this.WhenAny(x => x.SelectedItem, x => x.Value != null && x.Value.ItemType != CloudAppItemType.Bookmark);
 
-            CopySelectedPrimaryLinkCommand = new ReactiveCommand(itemActionsCanExecute);
+            CopySelectedPrimaryLinkCommand = ReactiveCommand.Create<object, object>(p => p, itemActionsCanExecute);
             CopySelectedPrimaryLinkCommand.Subscribe(_ => Helpers.SetClipboard(SelectedItem.Url, true));
 
-            CopySelectedDirectLinkCommand = new ReactiveCommand(nonComplexItemActionsCanExecute);
+            CopySelectedDirectLinkCommand = ReactiveCommand.Create<object, object>(p => p, nonComplexItemActionsCanExecute);
             CopySelectedDirectLinkCommand.Subscribe(_ => Helpers.SetClipboard(SelectedItem.ContentUrl, true));
 
-            CopySelectedDownloadLinkCommand = new ReactiveCommand(nonComplexItemActionsCanExecute);
+            CopySelectedDownloadLinkCommand = ReactiveCommand.Create<object, object>(p => p, nonComplexItemActionsCanExecute);
             CopySelectedDownloadLinkCommand.Subscribe(_ => Helpers.SetClipboard(SelectedItem.DownloadUrl, true));
 
             var canBePublic = this.WhenAny(x => x.SelectedItem, x => x.Value != null && x.Value.Private);
             var canBePrivate = this.WhenAny(x => x.SelectedItem, x => x.Value != null && !x.Value.Private);
 
-            MakeSelectedPublicCommand = new ReactiveCommand(canBePublic);
+            MakeSelectedPublicCommand = ReactiveCommand.Create<object, object>(p => p, canBePublic);
             MakeSelectedPublicCommand.Subscribe(_ => SetSelectedItemPrivacy(false));
 
-            MakeSelectedPrivateCommand = new ReactiveCommand(canBePrivate);
+            MakeSelectedPrivateCommand = ReactiveCommand.Create<object, object>(p => p, canBePrivate);
             MakeSelectedPrivateCommand.Subscribe(_ => SetSelectedItemPrivacy(true));
 
-            RenameSelectedCommand = new ReactiveCommand(itemActionsCanExecute);
+            RenameSelectedCommand = ReactiveCommand.Create<object, object>(p => p, itemActionsCanExecute);
             // The command parameter carries the new name and must be a string.
             RenameSelectedCommand.Subscribe(newName => RenameSelectedItem((string)newName));
 
-            ViewSelectedInBrowserCommand = new ReactiveCommand(itemActionsCanExecute);
+            ViewSelectedInBrowserCommand = ReactiveCommand.Create<object, object>(p => p, itemActionsCanExecute);
             ViewSelectedInBrowserCommand.Subscribe(_ => OpenWebsite.Url(SelectedItem.Url));
 
-            TrashSelectedCommand = new ReactiveCommand(itemActionsCanExecute);
+            TrashSelectedCommand = ReactiveCommand.Create<object, object>(p => p, itemActionsCanExecute);
             TrashSelectedCommand.Subscribe(_ => TrashSelectedItem());
 
             // The first load runs here, after the commands are set up, and is skipped if the
@@ -95,8 +95,8 @@ namespace Uploadinator.ViewModels
         public bool IsUploading
         { get { return _IsUploading.Value; } }
 
-        ReactiveList<CloudAppItem> _items = new ReactiveList<CloudAppItem>();
-        public ReactiveList<CloudAppItem> Items
+        DynamicData.Binding.ObservableCollectionExtended<CloudAppItem> _items = new DynamicData.Binding.ObservableCollectionExtended<CloudAppItem>();
+        public DynamicData.Binding.ObservableCollectionExtended<CloudAppItem> Items
         {
             get { return _items; }
             private set { this.RaiseAndSetIfChanged(ref _items, value); }
@@ -109,17 +109,17 @@ namespace Uploadinator.ViewModels
             set { this.RaiseAndSetIfChanged(ref _selectedItem, value); }
         }
 
-        public ReactiveCommand OpenMyCloudAppCommand { get; private set; }
-        public ReactiveCommand RefreshItemsCommand { get; private set; }
-        public ReactiveCommand UploadFileCommand { get; private set; }
-        public ReactiveCommand CopySelectedPrimaryLinkCommand { get; private set; }
-        public ReactiveCommand CopySelectedDirectLinkCommand { get; private set; }
-        public ReactiveCommand CopySelectedDownloadLinkCommand { get; private set; }
-        public ReactiveCommand MakeSelectedPublicCommand { get; private set; }
-        public ReactiveCommand MakeSelectedPrivateCommand { get; private set; }
-        public ReactiveCommand RenameSelectedCommand { get; private set; }
-        public ReactiveCommand ViewSelectedInBrowserCommand { get; private set; }
-        public ReactiveCommand TrashSelectedCommand { get; private set; }
+        public ReactiveCommand<object, object> OpenMyCloudAppCommand { get; private set; }
+        public ReactiveCommand<object, object> RefreshItemsCommand { get; private set; }
+        public ReactiveCommand<object, object> UploadFileCommand { get; private set; }
+        public ReactiveCommand<object, object> CopySelectedPrimaryLinkCommand { get; private set; }
+        public ReactiveCommand<object, object> CopySelectedDirectLinkCommand { get; private set; }
+        public ReactiveCommand<object, object> CopySelectedDownloadLinkCommand { get; private set; }
+        public ReactiveCommand<object, object> MakeSelectedPublicCommand { get; private set; }
+        public ReactiveCommand<object, object> MakeSelectedPrivateCommand { get; private set; }
+        public ReactiveCommand<object, object> RenameSelectedCommand { get; private set; }
+        public ReactiveCommand<object, object> ViewSelectedInBrowserCommand { get; private set; }
+        public ReactiveCommand<object, object> TrashSelectedCommand { get; private set; }
 
         CloudApp _cloudApp;
         DropAdder _itemAdder;
