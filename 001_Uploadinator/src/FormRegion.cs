@@ -68,8 +68,8 @@ namespace Uploadinator
             base.OnMouseUp(e);
             if (!_dragging)
                 return;
-            _dragging = false;
             OnMouseMove(e);
+            _dragging = false;
             _selection.Intersect(new Rectangle(Point.Empty, _screenshot.Size));
             if (_selection.Width > 0 && _selection.Height > 0)
                 Result = _screenshot.Clone(_selection, _screenshot.PixelFormat);

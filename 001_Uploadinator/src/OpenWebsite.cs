@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Diagnostics;
 
 namespace Uploadinator
@@ -7,9 +8,19 @@ namespace Uploadinator
     /// </summary>
     static class OpenWebsite
     {
+        /// <summary>
+        /// Where the shell can't open an address itself (Mono on Linux), xdg-open is asked to.
+        /// </summary>
         public static void Url(string url)
         {
-            Process.Start(url);
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Win32Exception)
+            {
+                Process.Start("xdg-open", url);
+            }
         }
 
         public static void MyCloudApp()

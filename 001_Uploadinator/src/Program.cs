@@ -167,12 +167,18 @@ namespace Uploadinator
     }
 
     /// <summary>
-    /// Ends the program as the tray menu's Exit item does.
+    /// Ends the program as the tray menu's Exit item does. A fatal error dialog calls this again
+    /// while it is being closed by it, and that second call does nothing.
     /// </summary>
     public static void Exit()
     {
+      if (_exiting)
+        return;
+      _exiting = true;
       Application.Exit();
     }
+
+    private static bool _exiting;
 
     /// <summary>
     /// This process does not exit here. The new /restart process closes it.

@@ -107,6 +107,7 @@ namespace UploadinatorInstaller
             {
                 Installer.Log("New installer instance from elevation prompt, retrieving configuration...");
                 Installer.Config = InstallinatorConfigPasser.ConsoleParametersToConfig(args);
+                _options.textBoxPath.Text = Installer.Config.InstallPath;
                 Installer.Log("Restarting installation.");
                 _continuingFromElevation = true;
                 RunInstall();

@@ -204,8 +204,19 @@ namespace CloudAppSharp
                     var name = query["name"] ?? "file";
                     item = NewItem(name, TypeOf(name));
                     Directory.CreateDirectory(Path.GetDirectoryName(FilePath(item.File)));
+                    long received;
                     using (var file = File.Create(FilePath(item.File)))
+                    {
                         request.InputStream.CopyTo(file);
+                        received = file.Length;
+                    }
+                    if (received != request.ContentLength64)
+                    {
+                        // The upload was broken off (cancelled): nothing is added.
+                        File.Delete(FilePath(item.File));
+                        Respond(response, 400, new { error = "The upload was incomplete." });
+                        return;
+                    }
                     items.Add(item);
                     eventName = "create";
                 }

@@ -1,5 +1,6 @@
 // Stand-in for the SparkleDotNET updater. Its preferences are a plist in the user's application
-// data, named after the program's SUBundleIdentifier (assembly metadata, else its name):
+// data, named after the program's SUBundleIdentifier (the assembly metadata of the program's
+// assembly that carries it, else the entry assembly's name):
 // SUEnableAutomaticChecks, SUSendProfileInfo, SULastCheckTime and SUFeedURL, the appcast (a file
 // or URL) whose newest sparkle:version is compared with the program's own version.
 using System;
@@ -20,13 +21,17 @@ namespace SparkleDotNET
         private static readonly XNamespace Sparkle = "http://www.andymatuschak.org/xml-namespaces/sparkle";
         private readonly string _plistPath;
         private readonly XDocument _plist;
+        private readonly Assembly _host;
+
+        private static string Identifier(Assembly assembly) =>
+            assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "SUBundleIdentifier")?.Value;
 
         public static SUUpdater SharedUpdater() => _shared ?? (_shared = new SUUpdater());
 
         private SUUpdater()
         {
-            var entry = Assembly.GetEntryAssembly();
-            var identifier = entry.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(a => a.Key == "SUBundleIdentifier")?.Value ?? entry.GetName().Name;
+            _host = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => Identifier(a) != null) ?? Assembly.GetEntryAssembly();
+            var identifier = Identifier(_host) ?? _host.GetName().Name;
             _plistPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), identifier + ".plist");
             _plist = File.Exists(_plistPath) ? XDocument.Load(_plistPath) : new XDocument(new XElement("plist", new XAttribute("version", "1.0"), new XElement("dict", new XElement("key", "SUSendProfileInfo"), new XElement("false"))));
             Save();
@@ -57,7 +62,7 @@ namespace SparkleDotNET
         /// </summary>
         private void Check(bool userInitiated)
         {
-            var caption = Assembly.GetEntryAssembly().GetName().Name + " Update";
+            var caption = _host.GetName().Name + " Update";
             try
             {
                 var feed = Get("SUFeedURL")?.Value;
@@ -71,7 +76,7 @@ namespace SparkleDotNET
                     .OrderByDescending(e => e.Version).FirstOrDefault();
                 lock (_plist)
                     Set("SULastCheckTime", new XElement("date", DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ")));
-                var current = Assembly.GetEntryAssembly().GetName().Version;
+                var current = _host.GetName().Version;
                 if (newest != null && newest.Version > current)
                 {
                     if (MessageBox.Show($"Version {newest.Version} is available (you have {current}). Download it now?", caption, MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
