@@ -25,7 +25,7 @@ namespace Tests
     /// with the sharing-service stand-in on a port and in a folder of this run. A timer on the UI
     /// thread records every message box and tray balloon and answers the message boxes.
     /// </summary>
-    public class AppFixture
+    public class AppFixture : IDisposable
     {
         public const string Email = "tester@example.com";
         public const string Password = "secret";
@@ -90,6 +90,12 @@ namespace Tests
                 timer.Start();
             });
         }
+
+        /// <summary>
+        /// The tray icon is removed while the display is still there; left to its finalizer, it
+        /// takes the runner down at its end.
+        /// </summary>
+        public void Dispose() => Program._iconHandler.SuperNotifyIcon.Dispose();
 
         public static string UpdaterPlist => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "com.melmevio.FluffyApp.plist");
 

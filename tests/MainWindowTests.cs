@@ -62,6 +62,13 @@ namespace Tests
 
             Click("buttonOpenMyCloudApp");
             _app.Wait(() => AppFixture.BrowserUrls().Contains("http://my.cl.ly"));
+
+            // Upload a file: the file dialog, whose cancel uploads nothing.
+            Click("buttonUpload");
+            var dialog = _app.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text == "Select file(s) to upload..."));
+            _app.Ui(() => dialog.Close());
+            _app.Wait(() => !Application.OpenForms.Cast<Form>().Contains(dialog) && AppFixture.Find<Button>(_main, "buttonUpload").Enabled);
+            Assert.False(Program._itemAdder.IsUploading);
         }
 
         [Fact]

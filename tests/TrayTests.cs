@@ -49,8 +49,12 @@ namespace Tests
             var path = NewFile("big.bin", new string('x', 3 * 1024 * 1024));
             var icons = new HashSet<Icon>();
             var progress = _app.Ui(() => Program._itemAdder.WhenAnyValue(x => x.UploadProgress).Subscribe(x => icons.Add(Program._iconHandler.SuperNotifyIcon.Icon)));
+            var uploadButton = new List<bool>();
+            var enabled = _app.Ui(() => _app.Main.ViewModel.UploadFileCommand.CanExecute.Subscribe(uploadButton.Add));
             var single = _app.NextItemAdded(() => _app.Ui(() => Program._itemAdder.UploadFile(path)));
             progress.Dispose();
+            enabled.Dispose();
+            Assert.Contains(false, uploadButton);
             Assert.Equal("big.bin", single.Name);
             Assert.Equal(3 * 1024 * 1024, AppFixture.Download(single.Url).Length);
             Assert.True(icons.Count > 1, "The tray icon showed " + icons.Count + " icon(s) during the upload.");

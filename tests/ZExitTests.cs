@@ -30,11 +30,9 @@ namespace Tests
             Assert.Empty(_app.Ui(() => dialog.Controls.Find("buttonClose", true)));
 
             // Mono's Application.Exit from within the dialog's own loop closes every window but
-            // ends only that loop (so the tray icon, which the end of the main loop removes, is
-            // removed here); the closed windows are what is seen.
+            // ends only that loop, so the closed windows are what is seen.
             _app.Post(() => AppFixture.Find<Button>(dialog, "buttonExit").PerformClick());
             _app.Wait(() => Program._formWindow.IsDisposed && dialog.IsDisposed, direct: true);
-            Program._iconHandler.SuperNotifyIcon.Dispose();
         }
     }
 }
