@@ -186,30 +186,20 @@ namespace Tests
             return Main;
         }
 
-        public string TakeBalloon(string text, int milliseconds = 10000)
-        {
-            var end = DateTime.Now.AddMilliseconds(milliseconds);
-            while (DateTime.Now < end)
-            {
-                var found = Balloons.FirstOrDefault(b => b.Contains(text));
-                if (found != null)
-                    return found;
-                Thread.Sleep(50);
-            }
-            throw new XunitException($"No balloon with \"{text}\"; seen: {string.Join(" | ", Balloons)}");
-        }
+        public string TakeBalloon(string text) => Take(Balloons, "balloon", text);
+        public string TakeMessage(string text) => Take(Messages, "message", text);
 
-        public string TakeMessage(string text, int milliseconds = 10000)
+        private static string Take(ConcurrentQueue<string> seen, string kind, string text)
         {
-            var end = DateTime.Now.AddMilliseconds(milliseconds);
+            var end = DateTime.Now.AddSeconds(10);
             while (DateTime.Now < end)
             {
-                var found = Messages.FirstOrDefault(b => b.Contains(text));
+                var found = seen.FirstOrDefault(b => b.Contains(text));
                 if (found != null)
                     return found;
                 Thread.Sleep(50);
             }
-            throw new XunitException($"No message with \"{text}\"; seen: {string.Join(" | ", Messages)}");
+            throw new XunitException($"No {kind} with \"{text}\"; seen: {string.Join(" | ", seen)}");
         }
 
         /// <summary>

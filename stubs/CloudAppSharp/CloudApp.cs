@@ -117,8 +117,6 @@ namespace CloudAppSharp
 
     public class CloudAppAccountDetails
     {
-        [JsonProperty("email")] public string Email { get; set; }
-        [JsonProperty("upload_limit")] public long UploadLimit { get; set; }
         [JsonProperty("socket")] public CloudAppSocketDetails Socket { get; set; }
     }
 

@@ -128,8 +128,6 @@ namespace CloudAppSharp
                     response.AppendHeader("Set-Cookie", "_session=" + token + "; path=/");
                     Respond(response, 200, new CloudAppAccountDetails
                     {
-                        Email = account.Email,
-                        UploadLimit = account.UploadLimit,
                         Socket = new CloudAppSocketDetails
                         {
                             ApiKey = SocketService.ApiKey,

@@ -29,7 +29,6 @@ namespace Pusher
 
     public class Channel
     {
-        public string Name { get; internal set; }
         public event EventHandler<EventEmittedEventArgs> EventEmitted;
 
         internal void Emit(string eventName, string data) =>
@@ -41,7 +40,7 @@ namespace Pusher
         private readonly string _apiKey;
         private readonly Options _options;
 
-        public string SocketId { get; private set; }
+        private string _socketId;
 
         public Pusher(Connections.IConnectionFactory connectionFactory, string apiKey, Options options = null)
         {
@@ -49,15 +48,15 @@ namespace Pusher
             _options = options ?? new Options();
         }
 
-        public Task ConnectAsync() => Task.Run(() => { SocketId = SocketService.Connect(_apiKey); });
+        public Task ConnectAsync() => Task.Run(() => { _socketId = SocketService.Connect(_apiKey); });
 
         public async Task<Channel> SubscribeToChannelAsync(string channelName)
         {
             string auth = null;
             if (channelName.StartsWith("private-"))
-                auth = (string)JObject.Parse(await _options.Authenticator.AuthenticateAsync(channelName, SocketId))["auth"];
-            var channel = new Channel { Name = channelName };
-            SocketService.Subscribe(SocketId, channelName, auth, channel.Emit);
+                auth = (string)JObject.Parse(await _options.Authenticator.AuthenticateAsync(channelName, _socketId))["auth"];
+            var channel = new Channel();
+            SocketService.Subscribe(_socketId, channelName, auth, channel.Emit);
             return channel;
         }
     }
