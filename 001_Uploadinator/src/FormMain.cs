@@ -95,11 +95,13 @@ namespace Uploadinator
             listViewItems.EndUpdate();
             _showingItems = false;
 
-            var selected = listViewItems.SelectedItems.Cast<ListViewItem>().Select(x => (CloudAppItem)x.Tag).FirstOrDefault();
+            var selected = SelectedListItem;
             if (selected != null && selected != ViewModel.SelectedItem)
                 ViewModel.SelectedItem = selected;
             ShowStatus();
         }
+
+        private CloudAppItem SelectedListItem => listViewItems.SelectedItems.Cast<ListViewItem>().Select(x => (CloudAppItem)x.Tag).FirstOrDefault();
 
         private void ShowStatus()
         {
@@ -111,7 +113,7 @@ namespace Uploadinator
         {
             if (_showingItems || ViewModel == null)
                 return;
-            ViewModel.SelectedItem = listViewItems.SelectedItems.Cast<ListViewItem>().Select(x => (CloudAppItem)x.Tag).FirstOrDefault();
+            ViewModel.SelectedItem = SelectedListItem;
         }
 
         private void buttonMore_Click(object sender, EventArgs e)

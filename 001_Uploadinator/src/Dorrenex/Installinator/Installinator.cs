@@ -167,7 +167,7 @@ namespace Dorrenex.Installinator {
                 { InstallinatorConfig.ShortcutLocations.Desktop, GetDesktopShortcutPath() },
                 { InstallinatorConfig.ShortcutLocations.StartMenu, GetStartMenuShortcutPath() },
                 { InstallinatorConfig.ShortcutLocations.QuickLaunch, GetQuickLaunchShortcutPath() },
-                { InstallinatorConfig.ShortcutLocations.InstallPath, Path.Combine(Config.InstallPath, Config.ProductName + ".lnk") }
+                { InstallinatorConfig.ShortcutLocations.InstallPath, ShortcutIn(Config.InstallPath) }
             };
             foreach (var location in locations) {
                 if (location.Value == null)
