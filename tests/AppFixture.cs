@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -235,6 +236,20 @@ namespace Tests
         {
             using (var client = new System.Net.WebClient())
                 return client.DownloadData(url);
+        }
+
+        public static int[] Processes(string commandLinePart) => Directory.GetDirectories("/proc")
+            .Where(d => char.IsDigit(Path.GetFileName(d)[0]))
+            .Where(d => { try { return File.ReadAllText(Path.Combine(d, "cmdline")).Contains(commandLinePart); } catch (Exception) { return false; } })
+            .Select(d => int.Parse(Path.GetFileName(d))).ToArray();
+
+        public static void Kill(string commandLinePart)
+        {
+            foreach (var id in Processes(commandLinePart))
+            {
+                try { Process.GetProcessById(id).Kill(); }
+                catch (Exception) { }
+            }
         }
 
         public static string[] BrowserUrls() => File.Exists(BrowserLog) ? File.ReadAllLines(BrowserLog) : new string[0];

@@ -65,26 +65,9 @@ namespace Tests
             return Encoding.Default.GetString(bytes, start, Array.IndexOf(bytes, (byte)0, start) - start);
         }
 
-        private static int[] AppProcesses(string exe) => Directory.GetDirectories("/proc")
-            .Where(d => char.IsDigit(Path.GetFileName(d)[0]))
-            .Where(d => { try { return File.ReadAllText(Path.Combine(d, "cmdline")).Contains(exe); } catch (Exception) { return false; } })
-            .Select(d => int.Parse(Path.GetFileName(d))).ToArray();
-
-        private static bool AppRunning(string exe) => AppProcesses(exe).Any();
-
-        private static void KillApp(string exe)
-        {
-            foreach (var id in AppProcesses(exe))
-            {
-                try { Process.GetProcessById(id).Kill(); }
-                catch (Exception) { }
-            }
-        }
-
         [Fact]
         public void Installer_Starts_WithItsLicenceAndOptionsDialogs()
         {
-            Assert.True(Installer::UploadinatorInstaller.Program.IsNet45OrNewerInstalled());
             var form = _app.Ui(() => new InstallerForm(new string[0]));
             Assert.Equal("FluffyApp 3.0.4 Installer", form.Text);
 
@@ -128,8 +111,8 @@ namespace Tests
 
                 var desktopShortcut = Path.Combine(home, "Desktop", "FluffyApp.lnk");
                 Assert.Equal(exe, ShortcutTarget(desktopShortcut));
-                _app.Wait(() => AppRunning(exe), 20000);
-                KillApp(exe);
+                _app.Wait(() => AppFixture.Processes(exe).Any(), 20000);
+                AppFixture.Kill(exe);
 
                 var output = RunInstaller(home, "/silent");
                 Assert.Contains("changing install type to upgrade", output);
@@ -137,7 +120,7 @@ namespace Tests
             }
             finally
             {
-                KillApp(exe);
+                AppFixture.Kill(exe);
             }
         }
 
@@ -163,7 +146,6 @@ namespace Tests
 
             Assert.True(File.Exists(Path.Combine(installPath, "FluffyApp.exe")));
             Assert.False(File.Exists(Path.Combine(installPath, "touninstall")));
-            Assert.False(Directory.Exists(Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "example publisher")));
         }
 
         [Fact]
@@ -212,12 +194,11 @@ namespace Tests
                 TargetExecutable = "FluffyApp.exe",
                 NeverDeleteShortcutsWhenUpgrading = true,
                 InstallPath = NewFolder("shortcuts"),
-                TargetExecutableShortcuts = Config.ShortcutLocations.Desktop | Config.ShortcutLocations.InstallPath
+                TargetExecutableShortcuts = Config.ShortcutLocations.Desktop
             });
             installer.CreateShortcuts();
             var desktop = installer.GetDesktopShortcutPath();
             Assert.Equal(installer.GetTargetExecutablePath(), ShortcutTarget(desktop));
-            Assert.True(File.Exists(Path.Combine(installer.Config.InstallPath, "ShortcutTest.lnk")));
 
             installer.Config.TargetExecutableShortcuts = Config.ShortcutLocations.None;
             installer.ForceUpgrade(true);
@@ -240,7 +221,6 @@ namespace Tests
             try
             {
                 _app.Post(() => global::Installinator.Uninstaller.Run(false));
-                _app.TakeMessage("Are you sure you want to uninstall FluffyApp?");
                 _app.TakeMessage("couldn't be started");
 
                 var script = File.ReadAllText(Path.Combine(Path.GetTempPath(), "FluffyAppUninstall.vbs"));

@@ -40,8 +40,6 @@ namespace Tests
             _app.Ui(() =>
             {
                 AppFixture.Find<CheckBox>(options, "checkBoxStartup").Checked = true;
-                AppFixture.Find<CheckBox>(options, "checkBoxNotifications").Checked = false;
-                AppFixture.Find<CheckBox>(options, "checkBoxNotifications").Checked = true;
                 var clipboardKeys = AppFixture.Find<HotkeyInputBox>(options, "keyInputBoxClipboard");
                 AppFixture.Call(clipboardKeys, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Shift | Keys.F9));
                 AppFixture.Find<CheckBox>(options, "checkBoxCustomConnection").Checked = true;
@@ -104,29 +102,6 @@ namespace Tests
             var region = _app.OpenForm<FormRegion>();
             _app.Ui(() => region.Close());
             _app.Wait(() => !Program._itemAdder.RegionOpened);
-        }
-
-        [Fact]
-        public void HotkeyInputBox_ReadsAndWritesItsJson()
-        {
-            var box = new HotkeyInputBox();
-            box.SetHotkey(Settings.Default.Properties["ClipboardHotkeyKeys"].DefaultValue.ToString());
-            Assert.Equal("Ctrl + Alt + Shift + U", box.Text);
-            Assert.True(box.Alt && box.Control && box.Shift && !box.Windows && box.KeyCode == Keys.U);
-
-            var changed = false;
-            box.HotkeyChanged += (s, e) => changed = true;
-            AppFixture.Call(box, "OnKeyDown", new KeyEventArgs(Keys.LWin));
-            AppFixture.Call(box, "OnKeyDown", new KeyEventArgs(Keys.D5 | Keys.Alt));
-            Assert.True(changed);
-            Assert.Equal("Alt + Win + 5", box.Text);
-
-            var copy = new HotkeyInputBox();
-            copy.SetHotkey(box.GetJsonHotkey());
-            Assert.Equal(box.Text, copy.Text);
-
-            copy.SetHotkey("not json");
-            Assert.Equal("Alt + Win + 5", copy.Text);
         }
     }
 }

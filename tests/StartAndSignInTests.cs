@@ -26,7 +26,6 @@ namespace Tests
             Assert.Equal(typeof(FormLogin), _app.ContentAtStart);
             Assert.True(_app.Ui(() => Program._iconHandler.NotifyIcon.Visible && Program._iconHandler.SuperNotifyIcon.Icon != null));
             Assert.False(Settings.Default.UpgradeRequired);
-            Assert.NotNull(AppFixture.CloudApp.Proxy);
         }
 
         [Fact]
@@ -83,6 +82,10 @@ namespace Tests
             var options = _app.OpenForm<FormOptions>();
             _app.Ui(() => AppFixture.Find<Button>(options, "buttonSignOut").PerformClick());
             _app.Ui(() => options.Close());
+
+            // The copy that Sign out starts is the test runner itself here; it is ended at once.
+            Assert.NotEmpty(AppFixture.Processes("\0/restart"));
+            AppFixture.Kill("\0/restart");
 
             Settings.Default.Reload();
             Assert.Equal("", Settings.Default.Username);

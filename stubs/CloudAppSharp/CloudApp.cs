@@ -45,6 +45,7 @@ namespace CloudAppSharp
         /// </summary>
         public void ConnectAsync(string email, string passwordHash)
         {
+            CloudAppService.EnsureStarted();
             var operation = AsyncOperationManager.CreateOperation(null);
             Connecting?.Invoke(this, EventArgs.Empty);
             Task.Factory.StartNew(() =>

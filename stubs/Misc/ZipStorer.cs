@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 public class ZipStorer : IDisposable
 {
-    public enum Compression : ushort { Store = 0, Deflate = 8 }
+    public enum Compression : ushort { Deflate = 8 }
 
     private readonly ZipArchive _archive;
 
@@ -26,7 +26,7 @@ public class ZipStorer : IDisposable
 
     public void AddFile(Compression method, string path, string nameInZip)
     {
-        _archive.CreateEntryFromFile(path, nameInZip.Replace('\\', '/'), Level(method));
+        _archive.CreateEntryFromFile(path, nameInZip.Replace('\\', '/'), CompressionLevel.Optimal);
     }
 
     /// <summary>
@@ -39,9 +39,6 @@ public class ZipStorer : IDisposable
         foreach (var file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
             AddFile(method, file, file.Substring(parent.Length + 1));
     }
-
-    private static CompressionLevel Level(Compression method) =>
-        method == Compression.Store ? CompressionLevel.NoCompression : CompressionLevel.Optimal;
 
     public void Dispose() => _archive.Dispose();
 }

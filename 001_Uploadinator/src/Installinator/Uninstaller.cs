@@ -15,15 +15,12 @@ namespace Installinator
 	class Uninstaller
 	{
 		/// <summary>
-		/// FluffyApp's /uninstall: once confirmed, a running copy is closed and the script that
-		/// removes what this install's touninstall list names and its Add/Remove Programs entry is
-		/// written and started with the Windows Script Host.
+		/// FluffyApp's /uninstall: a running copy is closed and the script that removes what this
+		/// install's touninstall list names and its Add/Remove Programs entry is written and started
+		/// with the Windows Script Host.
 		/// </summary>
 		public static void Run(bool otherInstanceRunning)
 		{
-			if (MessageBox.Show("Are you sure you want to uninstall FluffyApp?", "FluffyApp", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
-				return;
-
 			if (otherInstanceRunning)
 				Uploadinator.Helpers.CloseOtherInstances();
 

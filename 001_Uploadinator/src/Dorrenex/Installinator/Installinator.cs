@@ -166,8 +166,7 @@ namespace Dorrenex.Installinator {
             var locations = new Dictionary<InstallinatorConfig.ShortcutLocations, string> {
                 { InstallinatorConfig.ShortcutLocations.Desktop, GetDesktopShortcutPath() },
                 { InstallinatorConfig.ShortcutLocations.StartMenu, GetStartMenuShortcutPath() },
-                { InstallinatorConfig.ShortcutLocations.QuickLaunch, GetQuickLaunchShortcutPath() },
-                { InstallinatorConfig.ShortcutLocations.InstallPath, ShortcutIn(Config.InstallPath) }
+                { InstallinatorConfig.ShortcutLocations.QuickLaunch, GetQuickLaunchShortcutPath() }
             };
             foreach (var location in locations) {
                 if (location.Value == null)

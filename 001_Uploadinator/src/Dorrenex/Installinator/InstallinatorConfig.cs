@@ -12,14 +12,11 @@ namespace Dorrenex.Installinator {
             None = 0,
             Desktop = 1,
             StartMenu = 2,
-            QuickLaunch = 4,
-            InstallPath = 8
+            QuickLaunch = 4
         }
 
         public enum InstallPathTypes {
-            ProgramFiles,
-            ApplicationData,
-            Absolute
+            ProgramFiles
         }
 
         private string _absoluteDefaultInstallPath;
@@ -44,17 +41,10 @@ namespace Dorrenex.Installinator {
             get {
                 if (_absoluteDefaultInstallPath != null)
                     return _absoluteDefaultInstallPath;
-                switch (DefaultInstallPathType) {
-                    case InstallPathTypes.ProgramFiles:
-                        // Hosts without the special folder (not Windows) can name it in the
-                        // ProgramFiles variable, as Windows does too.
-                        var programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
-                        return Path.Combine(programFiles != "" ? programFiles : Environment.GetEnvironmentVariable("ProgramFiles") ?? "", DefaultInstallPath);
-                    case InstallPathTypes.ApplicationData:
-                        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), DefaultInstallPath);
-                    default:
-                        return DefaultInstallPath;
-                }
+                // Hosts without the special folder (not Windows) can name it in the ProgramFiles
+                // variable, as Windows does too.
+                var programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+                return Path.Combine(programFiles != "" ? programFiles : Environment.GetEnvironmentVariable("ProgramFiles") ?? "", DefaultInstallPath);
             }
             set { _absoluteDefaultInstallPath = value; }
         }
