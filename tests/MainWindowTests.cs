@@ -55,6 +55,20 @@ namespace Tests
             Assert.Equal(OnService(5), Shown());
             Assert.Equal(Shown(), Listed());
 
+            // A refresh whose fetch fails (the service refuses while the account is gone) keeps
+            // the list.
+            System.IO.File.WriteAllText(System.IO.Path.Combine(AppFixture.DataFolder, "accounts.txt"), "");
+            try
+            {
+                _app.Ui(() => _main.ViewModel.RefreshItems());
+                _app.Wait(() => !_main.ViewModel.IsRefreshing);
+            }
+            finally
+            {
+                AppFixture.SetAccount(1000);
+            }
+            Assert.Equal(OnService(5), Shown());
+
             // A full last page: the next page is appended.
             _app.Ui(() => AppFixture.Find<Button>(_main, "buttonMore").PerformClick());
             _app.Wait(() => Shown().Length == 10 && !_main.ViewModel.IsRefreshing);
@@ -109,8 +123,13 @@ namespace Tests
             _app.Wait(() => Clipboard.GetText() == item.DownloadUrl);
 
             Assert.False(_app.Ui(() => AppFixture.Find<Button>(_main, "buttonMakePublic").Enabled));
-            Click("buttonMakePrivate");
-            _app.Wait(() => _main.ViewModel.SelectedItem.Private);
+            // The row is unselected while the call runs; the item's entry is still replaced.
+            _app.Ui(() =>
+            {
+                AppFixture.Call(_main.ViewModel, "SetSelectedItemPrivacy", true);
+                AppFixture.Find<ListView>(_main, "listViewItems").SelectedItems.Clear();
+            });
+            _app.Wait(() => _main.ViewModel.SelectedItem?.Private == true && _main.ViewModel.Items.Single(x => x.Href == item.Href).Private);
             _app.TakeBalloon(string.Format(Strings.NotificationItemMadePrivate, "actions.txt"));
             Assert.True(AppFixture.OtherClient().GetItems(50).Single(x => x.Href == item.Href).Private);
             _app.Wait(() => AppFixture.Find<Button>(_main, "buttonMakePublic").Enabled && !AppFixture.Find<Button>(_main, "buttonMakePrivate").Enabled);
@@ -121,9 +140,20 @@ namespace Tests
             Click("buttonViewInBrowser");
             _app.Wait(() => AppFixture.BrowserUrls().Contains(item.Url));
 
+            // The removal from the list moves the selection to another item; the trashed one goes.
+            var other = AppFixture.OtherClient().AddBookmark("http://example.com/kept", "Kept").Href;
+            _app.Wait(() => Shown().Contains(other));
+            System.Collections.Specialized.NotifyCollectionChangedEventHandler moved = null;
+            moved = (s, e) =>
+            {
+                _main.ViewModel.Items.CollectionChanged -= moved;
+                _main.ViewModel.SelectedItem = _main.ViewModel.Items.First(x => x.Href == other);
+            };
+            _app.Ui(() => _main.ViewModel.Items.CollectionChanged += moved);
             Click("buttonTrash");
             _app.Wait(() => !Shown().Contains(item.Href));
             _app.Wait(() => !OnService(50).Contains(item.Href), direct: true);
+            Assert.Contains(other, OnService(50));
         }
 
         [Fact]
@@ -165,17 +195,11 @@ namespace Tests
             other.DeleteItem(gone);
             _app.Wait(() => !Shown().Contains(gone.Href));
 
-            // Without the notification that follows, the warning balloon stays up to be seen.
-            Uploadinator.Properties.Settings.Default.Notifications = false;
-            try
-            {
-                Click("buttonMakePrivate");
-                _app.TakeBalloon(Strings.ErrorItemDeleted);
-            }
-            finally
-            {
-                Uploadinator.Properties.Settings.Default.Notifications = true;
-            }
+            // Nothing was changed, so no privacy balloon follows the warning.
+            Click("buttonMakePrivate");
+            _app.TakeBalloon(Strings.ErrorItemDeleted);
+            System.Threading.Thread.Sleep(500);
+            Assert.DoesNotContain(_app.Balloons, x => x.Contains("Vanishing"));
         }
     }
 }

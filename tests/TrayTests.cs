@@ -61,6 +61,10 @@ namespace Tests
 
             var a = NewFile("a.txt", "first");
             var b = NewFile("b.txt", "second");
+            // A file that can't be read stops the zip, and the uploads after it still go.
+            using (new FileStream(b, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.IsType<IOException>(Assert.ThrowsAny<Exception>(() => _app.Ui(() => Program._itemAdder.UploadFiles(new[] { a, b }))).GetBaseException());
+            Assert.False(_app.Ui(() => Program._itemAdder.IsUploading));
             var zipped = _app.NextItemAdded(() => _app.Ui(() => Program._itemAdder.UploadFiles(new[] { a, b })));
             using (var zip = new ZipArchive(new MemoryStream(AppFixture.Download(zipped.Url))))
                 Assert.Equal(new[] { "a.txt", "b.txt" }, zip.Entries.Select(x => x.FullName).OrderBy(x => x));

@@ -53,7 +53,7 @@ namespace Uploadinator.Controls
       }
       else
       {
-        e.Graphics.FillRectangle(new SolidBrush(SystemColors.ControlDark), rectBorder);
+        e.Graphics.FillRectangle(SystemBrushes.ControlDark, rectBorder);
       }
     }
     /// <summary>

@@ -200,17 +200,20 @@ namespace Uploadinator
             // Every multi-file upload writes to this same temp path. Files go in under their bare
             // names, without their folders.
             string zipPath = Path.Combine(Path.GetTempPath(), "Files.zip");
-            using (ZipStorer zip = ZipStorer.Create(zipPath)) {
-                foreach (string f in files) {
-                    if (Directory.Exists(f))
-                        zip.AddDirectory(ZipStorer.Compression.Deflate, f);
-                    else
-                        zip.AddFile(ZipStorer.Compression.Deflate, f, Path.GetFileName(f));
+            try {
+                using (ZipStorer zip = ZipStorer.Create(zipPath)) {
+                    foreach (string f in files) {
+                        if (Directory.Exists(f))
+                            zip.AddDirectory(ZipStorer.Compression.Deflate, f);
+                        else
+                            zip.AddFile(ZipStorer.Compression.Deflate, f, Path.GetFileName(f));
+                    }
                 }
+            } finally {
+                // Must be reset first, because UploadFile returns without uploading while
+                // IsUploading is true. A file that can't be zipped resets it too.
+                IsUploading = false;
             }
-            // Must be reset first, because UploadFile returns without uploading while IsUploading
-            // is true.
-            IsUploading = false;
             UploadFile(zipPath);
         }
 
@@ -243,7 +246,8 @@ namespace Uploadinator
             IDataObject data = Clipboard.GetDataObject();
             // A bitmap wins over text. If neither is present, nothing is uploaded.
             if (data.GetDataPresent(DataFormats.Bitmap)) {
-                UploadImage((Image)data.GetData(DataFormats.Bitmap, true));
+                using (Image image = (Image)data.GetData(DataFormats.Bitmap, true))
+                    UploadImage(image);
             } else if (data.GetDataPresent(DataFormats.Text)) {
                 UploadText((String)data.GetData(DataFormats.Text, true));
             }

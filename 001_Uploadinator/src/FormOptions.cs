@@ -157,7 +157,7 @@ namespace Uploadinator
 			// Inverted: checked means custom settings, so ProxyUseInternetOptions is false.
 			checkBoxCustomConnection.Checked = !Properties.Settings.Default.ProxyUseInternetOptions;
 			checkBoxCustomConnection.CheckedChanged += (sender, e) => Properties.Settings.Default.ProxyUseInternetOptions = !((CheckBox)sender).Checked;
-			linkLabelCustomConnection.Click += (sender, e) => new FormProxy().ShowDialog();
+			linkLabelCustomConnection.Click += (sender, e) => { using (var formProxy = new FormProxy()) formProxy.ShowDialog(); };
 		}
 
 		protected override void Dispose(bool disposing)

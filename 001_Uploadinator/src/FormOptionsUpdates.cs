@@ -22,6 +22,9 @@ namespace Uploadinator
             aTimer.Interval = 3000;
             aTimer.Tick += (sender, e) => { RefreshLastCheck(); };
             aTimer.Start();
+            // It runs only while the dialog shows, and goes with the dialog.
+            VisibleChanged += (sender, e) => aTimer.Enabled = Visible;
+            Disposed += (sender, e) => aTimer.Dispose();
 
             // Fill the label at once, since the first Tick comes only after three seconds.
             RefreshLastCheck();

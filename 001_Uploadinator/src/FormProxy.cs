@@ -50,10 +50,10 @@ namespace Uploadinator
             this.textBoxProxyPort.Enabled = Properties.Settings.Default.ProxyCustom;
             this.checkBoxProxyAuth.Enabled = Properties.Settings.Default.ProxyCustom;
             this.checkBoxProxyAuth.Checked = Properties.Settings.Default.ProxyAuth;
-            this.labelProxyUsername.Enabled = Properties.Settings.Default.ProxyAuth;
-            this.labelProxyPassword.Enabled = Properties.Settings.Default.ProxyAuth;
-            this.textBoxProxyUsername.Enabled = Properties.Settings.Default.ProxyAuth;
-            this.textBoxProxyPassword.Enabled = Properties.Settings.Default.ProxyAuth;           
+            this.labelProxyUsername.Enabled = Properties.Settings.Default.ProxyCustom && Properties.Settings.Default.ProxyAuth;
+            this.labelProxyPassword.Enabled = Properties.Settings.Default.ProxyCustom && Properties.Settings.Default.ProxyAuth;
+            this.textBoxProxyUsername.Enabled = Properties.Settings.Default.ProxyCustom && Properties.Settings.Default.ProxyAuth;
+            this.textBoxProxyPassword.Enabled = Properties.Settings.Default.ProxyCustom && Properties.Settings.Default.ProxyAuth;           
         }
 
         private void radioButtonNoProxy_CheckedChanged(object sender, EventArgs e)

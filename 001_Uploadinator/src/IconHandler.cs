@@ -25,6 +25,7 @@ namespace Uploadinator
         /// One 16x16 canvas is reused and cleared on every draw.
         /// </summary>
         private Bitmap _uploadProgressCanvas = new Bitmap(16, 16);
+        private IntPtr _uploadProgressIcon;
 
         public NotifyIcon NotifyIcon { get; set; }
         public SuperNotifyIcon SuperNotifyIcon { get; set; }
@@ -169,10 +170,18 @@ namespace Uploadinator
 
                     // The right 16 - w columns come from the empty icon and the left w columns
                     // from the idle icon, so the idle look grows left to right.
-                    g.DrawImage(new Icon(Resources.NotifyIconEmpty, SystemInformation.SmallIconSize).ToBitmap(), new Rectangle(w, 0, 16 - w, 16), w, 0, 16 - w, 16, px);
-                    g.DrawImage(new Icon(Resources.NotifyIconIdle, SystemInformation.SmallIconSize).ToBitmap(), new Rectangle(0, 0, w, 16), 0, 0, w, 16, px);
+                    using (Icon emptyIcon = new Icon(Resources.NotifyIconEmpty, SystemInformation.SmallIconSize), idleIcon = new Icon(Resources.NotifyIconIdle, SystemInformation.SmallIconSize))
+                    using (Bitmap emptyBitmap = emptyIcon.ToBitmap(), idleBitmap = idleIcon.ToBitmap())
+                    {
+                        g.DrawImage(emptyBitmap, new Rectangle(w, 0, 16 - w, 16), w, 0, 16 - w, 16, px);
+                        g.DrawImage(idleBitmap, new Rectangle(0, 0, w, 16), 0, 0, w, 16, px);
+                    }
 
-                    SuperNotifyIcon.Icon = Icon.FromHandle(_uploadProgressCanvas.GetHicon());
+                    // The handle made on the previous redraw is freed once the new icon is shown.
+                    IntPtr previousProgressIcon = _uploadProgressIcon;
+                    _uploadProgressIcon = _uploadProgressCanvas.GetHicon();
+                    SuperNotifyIcon.Icon = Icon.FromHandle(_uploadProgressIcon);
+                    NativeMethods.DestroyIconHandle(previousProgressIcon);
                 }
             }
             catch
@@ -231,17 +240,19 @@ namespace Uploadinator
         public void AddBalloonTemporaryClick(EventHandler eventHandler)
         {
             // Assigned null first so the lambda can refer to itself when unsubscribing.
-            EventHandler blah = null;
+            EventHandler blah = null, closed = null;
 
             blah = (sender, e) =>
             {
                 eventHandler.Invoke(sender, e);
 
                 NotifyIcon.BalloonTipClicked -= blah;
+                NotifyIcon.BalloonTipClosed -= closed;
             };
+            closed = (sender, e) => { NotifyIcon.BalloonTipClicked -= blah; NotifyIcon.BalloonTipClosed -= closed; };
 
             NotifyIcon.BalloonTipClicked += blah;
-            NotifyIcon.BalloonTipClosed += (sender, e) => { NotifyIcon.BalloonTipClicked -= blah; };
+            NotifyIcon.BalloonTipClosed += closed;
         }
 
         public void ShowBalloon(string tipTitle, string tipText, ToolTipIcon tipIcon)

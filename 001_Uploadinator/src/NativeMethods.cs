@@ -38,6 +38,24 @@ namespace Uploadinator
         [DllImport("user32.dll", SetLastError = true)]
         public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
 
+        /// <summary>
+        /// Frees an icon handle made by Bitmap.GetHicon. Where user32 is missing nothing is freed.
+        /// </summary>
+        public static void DestroyIconHandle(IntPtr handle)
+        {
+            try
+            {
+                if (handle != IntPtr.Zero)
+                    DestroyIcon(handle);
+            }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
+            }
+        }
+
+        [DllImport("user32.dll")]
+        public static extern bool DestroyIcon(IntPtr hIcon);
+
         [DllImport("user32.dll")]
         public static extern IntPtr GetForegroundWindow();
 

@@ -63,11 +63,13 @@ namespace Uploadinator
       if (args.Contains("/restart", StringComparer.InvariantCultureIgnoreCase))
       {
         // With /restart, the running copies are closed and this one carries on starting instead of
-        // showing the warning.
+        // showing the warning, once it holds the mutex that the closed copy gives up.
         if (shouldOpen)
         {
           shouldOpen = false;
           Helpers.CloseOtherInstances();
+          try { mutex.WaitOne(); }
+          catch (AbandonedMutexException) { }
         }
       }
 
@@ -223,7 +225,7 @@ namespace Uploadinator
           req.Proxy = _cloudApp.Proxy;
           // Limits the test response to 5000 ms (5 seconds).
           req.Timeout = 5000;
-          req.GetResponse();
+          req.GetResponse().Close();
         }
         catch
         {

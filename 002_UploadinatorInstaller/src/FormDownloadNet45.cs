@@ -19,7 +19,17 @@ namespace UploadinatorInstaller
             Failed,
             RestartRequired
         }
-        public Result InstallResult { get; private set; }
+        /// <summary>
+        /// Failed until the .NET installer reports success, so a dialog closed before that stops
+        /// the install.
+        /// </summary>
+        public Result InstallResult { get; private set; } = Result.Failed;
+
+        /// <summary>
+        /// Where the installer is downloaded to. A stale copy that can't be deleted moves it to a
+        /// unique name, which the later steps keep using.
+        /// </summary>
+        private string _installerPath = Path.GetTempPath() + InstallerFileName;
 
         public FormDownloadNet45()
         {
@@ -46,7 +56,7 @@ namespace UploadinatorInstaller
         private void TryDownloadAndInstall()
         {
             var backupInstaller = false;
-            var path = Path.GetTempPath() + InstallerFileName;
+            var path = _installerPath;
 
             if (File.Exists(path))
             {
@@ -66,7 +76,7 @@ namespace UploadinatorInstaller
                     catch { }
                     if (!deleteSucceeded)
                     {
-                        path = Path.GetTempPath() + Guid.NewGuid() + InstallerFileName;
+                        path = _installerPath = Path.GetTempPath() + Guid.NewGuid() + InstallerFileName;
                     }
                 }
             }
@@ -100,7 +110,8 @@ namespace UploadinatorInstaller
                             break;
                         case 1602:
                         case 1603:
-                            // User cancelled or installation failed
+                        default:
+                            // User cancelled, installation failed or an unlisted code
                             InstallResult = Result.Failed;
                             MessageBox.Show(".NET installation failed. Cannot continue.");
                             break;
@@ -122,7 +133,8 @@ namespace UploadinatorInstaller
 
         private void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (!e.Cancelled && e.Error == null)
+            // A download whose content doesn't match the expected hash counts as failed.
+            if (!e.Cancelled && e.Error == null && VerifyInstallerHash(_installerPath))
             {
                 label2.Text = "Download complete, launching .NET installer...";
 

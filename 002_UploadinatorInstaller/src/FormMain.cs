@@ -173,6 +173,8 @@ namespace UploadinatorInstaller
             _options.checkBoxDesktopShortcut.Enabled = !isPortable;
             _options.checkBoxStartMenuShortcut.Enabled = !isPortable;
             _options.checkBoxQuickLaunchShortcut.Enabled = !isPortable;
+            // Set first, so that leaving a stand-alone install restores the shortcut choices below.
+            Installer.Config.IsPortableInstall = isPortable;
             if (isPortable)
             {
                 _options.checkBoxDesktopShortcut.Checked = false;
@@ -183,7 +185,6 @@ namespace UploadinatorInstaller
             {
                 UpdateInstallTypeIndicator(Installer.Config.IsUpgrade);
             }
-            Installer.Config.IsPortableInstall = isPortable;
         }
 
         private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
@@ -234,7 +235,8 @@ namespace UploadinatorInstaller
 
         private void RunInstall()
         {
-            // Configure config
+            // Configure config: the shortcuts are those checked now, not on an earlier try
+            Installer.Config.TargetExecutableShortcuts = InstallinatorConfig.ShortcutLocations.None;
             if (_options.checkBoxDesktopShortcut.Checked)
                 Installer.Config.TargetExecutableShortcuts |= InstallinatorConfig.ShortcutLocations.Desktop;
             if (_options.checkBoxStartMenuShortcut.Checked)
@@ -291,6 +293,9 @@ namespace UploadinatorInstaller
                         Installer.Log("Waiting for elevated process to complete.");
                         process.WaitForExit();
                         Installer.Log("Elevated process complete.");
+                        // The elevated copy has told the user why it failed; nothing more is set up.
+                        if (process.ExitCode != 0)
+                            Environment.Exit(process.ExitCode);
                     }
                 }
                 catch
@@ -314,6 +319,8 @@ namespace UploadinatorInstaller
                 {
                     MessageBox.Show("The install path provided is invalid.", "FluffyApp Installer",
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Environment.Exit(1);
+                    return;
                 }
 
                 try
@@ -324,7 +331,7 @@ namespace UploadinatorInstaller
                 {
                     MessageBox.Show("Couldn't write files. Try closing FluffyApp if it's open, then running the install again.", "FluffyApp Installer",
                             MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    Environment.Exit(0);
+                    Environment.Exit(1);
                     return;
                 }
 

@@ -135,13 +135,12 @@ namespace Uploadinator.ViewModels
 
             IsRefreshing = true;
 
-            List<CloudAppItem> newItems = new List<CloudAppItem>();
+            List<CloudAppItem> newItems = null;
 
-            try { newItems.AddRange(await Task.Factory.StartNew(() => _cloudApp.GetItems(5))); }
+            try { newItems = new List<CloudAppItem>(await Task.Factory.StartNew(() => _cloudApp.GetItems(5))); }
             catch { }
 
-            // A failed fetch is swallowed and leaves newItems empty, not null, so this check
-            // always passes and the list is cleared.
+            // A failed fetch is swallowed and leaves newItems null, so the list is kept as it is.
             if (newItems != null)
             {
                 this._items.Clear();
@@ -266,15 +265,18 @@ namespace Uploadinator.ViewModels
         /// </summary>
         private async void SetSelectedItemPrivacy(bool setPrivate)
         {
-            CloudAppItem item = await RunAsyncItemAction(() => this._cloudApp.SetPrivacy(SelectedItem, setPrivate));
+            var selected = SelectedItem;
+            CloudAppItem item = await RunAsyncItemAction(() => this._cloudApp.SetPrivacy(selected, setPrivate));
             
             if (item != null)
             {
-                // IndexOf runs before SelectedItem is reassigned, so it still finds the old object
-                // in the list.
-                Items[Items.IndexOf(SelectedItem)] = item;
+                // The entry is found by Href, since a live update or a change of selection may
+                // have happened while the call ran.
+                var index = Items.IndexOf(Items.FirstOrDefault(x => x.Href == item.Href));
+                if (index >= 0) { Items[index] = item; }
                 SelectedItem = item;
             }
+            else { return; }
 
             if (Settings.Default.AutoClipboard)
             { Helpers.SetClipboard(SelectedItem.Url, true); }
@@ -288,8 +290,9 @@ namespace Uploadinator.ViewModels
         /// </summary>
         private async void TrashSelectedItem()
         {
-            Items.Remove(SelectedItem);
-            await RunAsyncItemAction(() => _cloudApp.DeleteItem(SelectedItem));
+            var item = SelectedItem;
+            Items.Remove(item);
+            await RunAsyncItemAction(() => _cloudApp.DeleteItem(item));
         }
 
         private async void RenameSelectedItem(string newName)
