@@ -35,11 +35,11 @@ namespace Tests
             return path;
         }
 
-        private static string RunInstaller(string home, string arguments)
+        private static string RunInstaller(string home, string arguments, string programFiles = null)
         {
-            var info = new ProcessStartInfo("mono", "\"" + InstallerExe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            var info = new ProcessStartInfo("mono", "\"" + InstallerExe + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = home };
             info.EnvironmentVariables["HOME"] = home;
-            info.EnvironmentVariables["ProgramFiles"] = Path.Combine(home, "Program Files");
+            info.EnvironmentVariables["ProgramFiles"] = programFiles ?? Path.Combine(home, "Program Files");
             // The app that the installer starts inherits its output, so that is read as it comes
             // rather than to its end.
             var output = new StringBuilder();
@@ -48,7 +48,13 @@ namespace Tests
                 process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
                 process.Start();
                 process.BeginOutputReadLine();
-                Assert.True(process.WaitForExit(60000));
+                // Its message boxes are answered with Enter, as a user would.
+                var end = DateTime.Now.AddSeconds(60);
+                while (!process.WaitForExit(500))
+                {
+                    Assert.True(DateTime.Now < end);
+                    Process.Start("sh", "-c 'for w in $(xdotool search --name \"^FluffyApp Installer$\"); do xdotool windowfocus --sync $w key Return; done'").WaitForExit();
+                }
             }
             lock (output)
                 return output.ToString();
@@ -122,6 +128,18 @@ namespace Tests
             {
                 AppFixture.Kill(exe);
             }
+        }
+
+        [Fact]
+        public void InvalidInstallPath_IsRefused_AndNothingIsInstalled()
+        {
+            var home = NewFolder("home");
+            // A path that isn't rooted, as a mistyped one would be.
+            RunInstaller(home, "/silent", "Program Files");
+            AppFixture.Kill(Path.Combine(home, "Program Files"));
+
+            Assert.False(Directory.Exists(Path.Combine(home, "Program Files")));
+            Assert.False(File.Exists(Path.Combine(home, "Desktop", "FluffyApp.lnk")));
         }
 
         [Fact]
