@@ -26,7 +26,7 @@ namespace Uploadinator
             mainInstructionsLabelHeading.Text = Strings.ExceptionHeading;
             // Replaces the first empty quoted pair in the message template with the quoted error
             // code, so the template must contain "" exactly where the code belongs.
-            Helpers.LinkifyText(linkLabelMessage, (Strings.ExceptionMessage.Replace("\"\"", ("\"" + hash + "\"")) + "\n\n" + (couldSubmit ? Strings.ExceptionLogSubmitted : Strings.ExceptionLogNotSubmitted)) + "\n\n" + (isFatal ? Strings.ExceptionMessageFatal : Strings.ExceptionMessageSafe) + "\n ", Strings.ExceptionLink);
+            Helpers.LinkifyText(linkLabelMessage, Strings.ExceptionMessage.Replace("\"\"", "\"" + hash + "\"") + "\n\n" + (couldSubmit ? Strings.ExceptionLogSubmitted : Strings.ExceptionLogNotSubmitted) + "\n\n" + (isFatal ? Strings.ExceptionMessageFatal : Strings.ExceptionMessageSafe) + "\n ", Strings.ExceptionLink);
             buttonExit.Text = Strings.ButtonExit;
             buttonClose.Text = Strings.ButtonClose;
             _isFatal = isFatal;
@@ -42,7 +42,7 @@ namespace Uploadinator
 
         private void buttonClose_Click(object sender, EventArgs e)
         {
-            base.Close();
+            Close();
         }
 
         private void buttonExit_Click(object sender, EventArgs e)
@@ -92,64 +92,64 @@ namespace Uploadinator
             this.linkLabelMessage = new LinkLabel();
             this.buttonExit = new Button();
             this.buttonClose = new Button();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.mainInstructionsLabelHeading.AutoSize = true;
             this.mainInstructionsLabelHeading.BackColor = Color.Transparent;
             this.mainInstructionsLabelHeading.Font = new Font("Segoe UI Light", 18f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.mainInstructionsLabelHeading.ForeColor = SystemColors.ControlText;
-            this.mainInstructionsLabelHeading.Location = new Point(0x11, 0x12);
+            this.mainInstructionsLabelHeading.Location = new Point(17, 18);
             this.mainInstructionsLabelHeading.Name = "mainInstructionsLabelHeading";
-            this.mainInstructionsLabelHeading.Size = new Size(0x133, 0x20);
+            this.mainInstructionsLabelHeading.Size = new Size(307, 32);
             this.mainInstructionsLabelHeading.TabIndex = 8;
             this.mainInstructionsLabelHeading.Text = "Something has gone wrong...";
             this.linkLabelMessage.Anchor = (AnchorStyles.Right | AnchorStyles.Left | AnchorStyles.Top);
             this.linkLabelMessage.AutoSize = true;
             this.linkLabelMessage.BackColor = Color.Transparent;
             this.linkLabelMessage.LinkArea = new LinkArea(0, 0);
-            this.linkLabelMessage.Location = new Point(20, 0x3f);
+            this.linkLabelMessage.Location = new Point(20, 63);
             this.linkLabelMessage.MaximumSize = new Size(320, 0);
             this.linkLabelMessage.Name = "linkLabelMessage";
-            this.linkLabelMessage.Size = new Size(0x13b, 0x87);
+            this.linkLabelMessage.Size = new Size(315, 135);
             this.linkLabelMessage.TabIndex = 10;
             this.linkLabelMessage.Text = resources.GetString("linkLabelMessage.Text");
-            this.linkLabelMessage.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelMessage.LinkClicked += new LinkLabelLinkClickedEventHandler(this.linkLabelMessage_LinkClicked);
             this.buttonExit.Anchor = (AnchorStyles.Right | AnchorStyles.Bottom);
             this.buttonExit.FlatStyle = FlatStyle.System;
-            this.buttonExit.Location = new Point(0xb5, 0xed);
+            this.buttonExit.Location = new Point(181, 237);
             this.buttonExit.Name = "buttonExit";
-            this.buttonExit.Size = new Size(0x57, 0x17);
+            this.buttonExit.Size = new Size(87, 23);
             this.buttonExit.TabIndex = 2;
             this.buttonExit.Text = "Exit";
             this.buttonExit.UseVisualStyleBackColor = true;
             this.buttonExit.Click += new EventHandler(this.buttonExit_Click);
             this.buttonClose.Anchor = (AnchorStyles.Right | AnchorStyles.Bottom);
             this.buttonClose.FlatStyle = FlatStyle.System;
-            this.buttonClose.Location = new Point(0x112, 0xed);
+            this.buttonClose.Location = new Point(274, 237);
             this.buttonClose.Name = "buttonClose";
-            this.buttonClose.Size = new Size(0x57, 0x17);
+            this.buttonClose.Size = new Size(87, 23);
             this.buttonClose.TabIndex = 1;
             this.buttonClose.Text = "Close";
             this.buttonClose.UseVisualStyleBackColor = true;
             this.buttonClose.Click += new EventHandler(this.buttonClose_Click);
-            base.AutoScaleDimensions = new SizeF(7f, 15f);
-            base.AutoScaleMode = AutoScaleMode.Font;
+            this.AutoScaleDimensions = new SizeF(7f, 15f);
+            this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = SystemColors.Window;
-            base.ClientSize = new Size(0x178, 0x110);
-            base.Controls.Add(this.mainInstructionsLabelHeading);
-            base.Controls.Add(this.buttonClose);
-            base.Controls.Add(this.linkLabelMessage);
-            base.Controls.Add(this.buttonExit);
+            this.ClientSize = new Size(376, 272);
+            this.Controls.Add(this.mainInstructionsLabelHeading);
+            this.Controls.Add(this.buttonClose);
+            this.Controls.Add(this.linkLabelMessage);
+            this.Controls.Add(this.buttonExit);
             this.Font = new Font("Segoe UI", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-            base.FormBorderStyle = FormBorderStyle.FixedDialog;
-            base.MaximizeBox = false;
-            base.MinimizeBox = false;
-            base.Name = "FormException";
+            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "FormException";
             this.Text = "FluffyApp";
-            base.ResumeLayout(false);
-            base.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelMessage_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             OpenWebsite.Support();
         }
