@@ -55,8 +55,8 @@ namespace Uploadinator
         {
             get
             {
-                // 0x1770 is 6000, so only version 6.0.6000 or higher passes.
-                return (Environment.OSVersion.Platform == PlatformID.Win32NT) && (Environment.OSVersion.Version >= new Version(6, 0, 0x1770));
+                // Only version 6.0.6000 or higher passes.
+                return (Environment.OSVersion.Platform == PlatformID.Win32NT) && (Environment.OSVersion.Version >= new Version(6, 0, 6000));
             }
         }
     }
