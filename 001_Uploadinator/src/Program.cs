@@ -126,12 +126,10 @@ namespace Uploadinator
       public BroadcastReceiver()
       {
         WindowState = FormWindowState.Minimized;
-        EventHandler a = null;
-        a = (sender, e) =>
+        Shown += (sender, e) =>
         {
           Visible = false;
         };
-        Shown += a;
 
         FormClosed += (sender, e) =>
         {
@@ -220,7 +218,6 @@ namespace Uploadinator
         // Test the proxy
         try
         {
-          var tryClient = new WebClient();
           var req = (HttpWebRequest)WebRequest.Create(testUrl);
           req.Proxy = _cloudApp.Proxy;
           // Limits the test response to 5000 ms (5 seconds).
