@@ -19,8 +19,6 @@ namespace Uploadinator
         private IconDropHandler _iconDropHandler;
         private FormOptions _formOptions;
 
-        private Control _invokeHelper = new Control();
-
         /// <summary>
         /// One 16x16 canvas is reused and cleared on every draw.
         /// </summary>
@@ -240,18 +238,18 @@ namespace Uploadinator
         public void AddBalloonTemporaryClick(EventHandler eventHandler)
         {
             // Assigned null first so the lambda can refer to itself when unsubscribing.
-            EventHandler blah = null, closed = null;
+            EventHandler clicked = null, closed = null;
 
-            blah = (sender, e) =>
+            clicked = (sender, e) =>
             {
                 eventHandler.Invoke(sender, e);
 
-                NotifyIcon.BalloonTipClicked -= blah;
+                NotifyIcon.BalloonTipClicked -= clicked;
                 NotifyIcon.BalloonTipClosed -= closed;
             };
-            closed = (sender, e) => { NotifyIcon.BalloonTipClicked -= blah; NotifyIcon.BalloonTipClosed -= closed; };
+            closed = (sender, e) => { NotifyIcon.BalloonTipClicked -= clicked; NotifyIcon.BalloonTipClosed -= closed; };
 
-            NotifyIcon.BalloonTipClicked += blah;
+            NotifyIcon.BalloonTipClicked += clicked;
             NotifyIcon.BalloonTipClosed += closed;
         }
 
