@@ -107,7 +107,7 @@ namespace Uploadinator
                 return;
 
             if (name == null)
-                name = url.ToString();
+                name = url;
 
             IsBookmarking = true;
             CloudAppItem bookmark = null;

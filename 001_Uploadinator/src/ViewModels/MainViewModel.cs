@@ -190,7 +190,7 @@ namespace Uploadinator.ViewModels
 
                     // At most 5 items are added, so each call grows the list by no more than one
                     // page.
-                    if (count > 0) { this._items.AddRange(newItems.GetRange(lastItemIndex + 1, Math.Min(5, (newItems.Count - lastItemIndex - 1)))); }
+                    if (count > 0) { this._items.AddRange(newItems.GetRange(lastItemIndex + 1, Math.Min(5, count))); }
                 }
                 catch { }
             }
@@ -297,7 +297,7 @@ namespace Uploadinator.ViewModels
 
         private async void RenameSelectedItem(string newName)
         {
-            CloudAppItem item = await RunAsyncItemAction(() => _cloudApp.RenameItem(SelectedItem, newName));
+            await RunAsyncItemAction(() => _cloudApp.RenameItem(SelectedItem, newName));
         }
 
         /// <summary>
