@@ -54,8 +54,7 @@ namespace Uploadinator
 			// A null or empty string gives an empty list, which GetReadableKeys shows as "None". A
 			// non-numeric entry makes int.Parse throw.
 			if (string.IsNullOrEmpty(keys)) return new List<int>();
-			var keys2 = keys.Split(',');
-			return keys2.Select(x => int.Parse(x)).ToList();
+			return keys.Split(',').Select(x => int.Parse(x)).ToList();
 		}
 		//gets the shortcut key names from a CSV string
 		public static string GetReadableKeys(string keys)
@@ -71,15 +70,15 @@ namespace Uploadinator
 
 			foreach (var key in keys)
 			{
-				string key2;
+				string name;
 				// Keys without a friendly name fall back to the enum name, so "17,65" reads "Ctrl
 				// + A".
-				if (!friendlyKeys.TryGetValue((Keys)key, out key2)) key2 = ((Keys)key).ToString();
+				if (!friendlyKeys.TryGetValue((Keys)key, out name)) name = ((Keys)key).ToString();
 
-				if (!first) text += " + " + key2;
+				if (!first) text += " + " + name;
 				else
 				{
-					text = key2;
+					text = name;
 					first = false;
 				}
 			}
@@ -220,8 +219,8 @@ namespace Uploadinator
 				}
 				else 
 				{
-					// The literal 44 also lets a non-keydown message carrying that code through.
-					if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN || (int)m.WParam == 44)
+					// PrtScr also gets through in a message that isn't a key-down.
+					if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN || (int)m.WParam == (int)Keys.Snapshot)
 					{
 						// A selection, set by the mouse handlers, means the next key starts a new
 						// shortcut instead of appending.
@@ -261,16 +260,15 @@ namespace Uploadinator
 
 			// Reading Handle on a disposed control would throw.
 			if (textBoxKeys.IsDisposed) return;
-			MSG msg1;
-			msg1 = new MSG();
+			MSG msg = new MSG();
 			//this handle is just the control, so this should work fine
-			IntPtr temp = this.textBoxKeys.Handle;
+			IntPtr handle = this.textBoxKeys.Handle;
 			// PM_REMOVE takes one message per call, so looping until PeekMessage returns false
 			// drains every queued message in the range.
 			do
 			{
 			}
-			while (PeekMessage(ref msg1, new HandleRef(this, temp), msgMin, msgMax, PM_REMOVE));
+			while (PeekMessage(ref msg, new HandleRef(this, handle), msgMin, msgMax, PM_REMOVE));
 		}
 	}
 }
