@@ -194,10 +194,10 @@ namespace Tests
             return _app.Ui(() =>
             {
                 var enter = Drag(data);
-                AppFixture.Call(handler, "superNotifyIcon_DragEnter", Program._iconHandler.SuperNotifyIcon, enter);
+                AppFixture.Call(handler, "SuperNotifyIcon_DragEnter", Program._iconHandler.SuperNotifyIcon, enter);
                 AppFixture.Call(handler, "SuperNotifyIcon_DragOver", Program._iconHandler.SuperNotifyIcon, Drag(data));
                 if (enter.Effect != DragDropEffects.None)
-                    AppFixture.Call(handler, "superNotifyIcon_DragDrop", Program._iconHandler.SuperNotifyIcon, Drag(data));
+                    AppFixture.Call(handler, "SuperNotifyIcon_DragDrop", Program._iconHandler.SuperNotifyIcon, Drag(data));
                 return enter.Effect;
             });
         }

@@ -107,7 +107,7 @@ namespace Uploadinator
             this.checkBoxProfile.TabIndex = 3;
             this.checkBoxProfile.Text = "Include system information";
             this.checkBoxProfile.UseVisualStyleBackColor = true;
-            this.checkBoxProfile.CheckedChanged += new System.EventHandler(this.checkBoxStats_CheckedChanged);
+            this.checkBoxProfile.CheckedChanged += new System.EventHandler(this.checkBoxProfile_CheckedChanged);
             // 
             // FormOptionsUpdates
             // 

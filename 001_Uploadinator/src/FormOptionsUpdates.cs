@@ -41,7 +41,7 @@ namespace Uploadinator
             SUUpdater.SharedUpdater().AutomaticallyChecksForUpdates = checkBoxAuto.Checked;
         }
 
-        private void checkBoxStats_CheckedChanged(object sender, EventArgs e)
+        private void checkBoxProfile_CheckedChanged(object sender, EventArgs e)
         {
             SUUpdater.SharedUpdater().SendsSystemProfile = checkBoxProfile.Checked;
         }

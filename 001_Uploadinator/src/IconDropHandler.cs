@@ -25,13 +25,13 @@ namespace Uploadinator
             _itemAdder = itemAdder;
             _iconHandler = iconHandler;
 
-            _iconHandler.SuperNotifyIcon.DragEnter += superNotifyIcon_DragEnter;
+            _iconHandler.SuperNotifyIcon.DragEnter += SuperNotifyIcon_DragEnter;
             _iconHandler.SuperNotifyIcon.DragOver += SuperNotifyIcon_DragOver;
             _iconHandler.SuperNotifyIcon.DragLeave += SuperNotifyIcon_DragLeave;
-            _iconHandler.SuperNotifyIcon.DragDrop += superNotifyIcon_DragDrop;
+            _iconHandler.SuperNotifyIcon.DragDrop += SuperNotifyIcon_DragDrop;
         }
         
-        private void superNotifyIcon_DragEnter(object sender, DragEventArgs e)
+        private void SuperNotifyIcon_DragEnter(object sender, DragEventArgs e)
         {
             // Reset on every enter so a drop only acts on what this drag was classified as;
             // DragDrop does nothing for Unrecognised.
@@ -100,7 +100,7 @@ namespace Uploadinator
             }
         }
 
-        private void superNotifyIcon_DragDrop(object sender, DragEventArgs e)
+        private void SuperNotifyIcon_DragDrop(object sender, DragEventArgs e)
         {
             switch (_dropping)
             {
