@@ -55,7 +55,7 @@ namespace UploadinatorInstaller
 
         private void TryDownloadAndInstall()
         {
-            var backupInstaller = false;
+            var alreadyDownloaded = false;
             var path = _installerPath;
 
             if (File.Exists(path))
@@ -63,7 +63,7 @@ namespace UploadinatorInstaller
                 if (VerifyInstallerHash(path))
                 {
                     // Exists and is downloaded already
-                    backupInstaller = true;
+                    alreadyDownloaded = true;
                 }
                 else
                 {
@@ -81,7 +81,7 @@ namespace UploadinatorInstaller
                 }
             }
 
-            if (!backupInstaller)
+            if (!alreadyDownloaded)
             {
                 var webClient = new WebClient();
 
@@ -102,8 +102,7 @@ namespace UploadinatorInstaller
                 using (Process process = Process.Start(startInfo))
                 {
                     process.WaitForExit();
-                    var exitCode = process.ExitCode;
-                    switch (exitCode)
+                    switch (process.ExitCode)
                     {
                         case 0:
                             InstallResult = Result.Success;
@@ -124,7 +123,7 @@ namespace UploadinatorInstaller
                         case 5100:
                             MessageBox.Show("Your system does not meet minimum requirements. Cannot continue.");
                             break;
-                    };
+                    }
 
                     Close();
                 }

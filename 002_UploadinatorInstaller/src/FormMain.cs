@@ -93,7 +93,7 @@ namespace UploadinatorInstaller
 
             _options.comboBoxInstallType.SelectedIndexChanged += (sender, e) =>
             {
-                SetPortable(((ComboBox)sender).SelectedIndex == 0 ? false : true);
+                SetPortable(((ComboBox)sender).SelectedIndex != 0);
             };
 
             _options.textBoxPath.TextChanged += (sender, e) =>
